@@ -1,0 +1,89 @@
+using GMobileLibrary.Forms.Extensions;
+using GMobileLibrary.XamarinForms.Bases;
+using GMobileLibrary.XamarinForms.Extensions;
+using Newtonsoft.Json;
+using System;
+using System.Net.WebSockets;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+
+namespace GenericMobileSample.ViewModels
+{
+    public class DeliveryDetailViewModel : ViewModelBase
+    {
+        private string _referenceNumber;
+        public string ReferenceNumber
+        {
+            get => _referenceNumber;
+            set
+            {
+                _referenceNumber = value;
+                RaisePropertyChanged(() => ReferenceNumber);
+            }
+        }
+
+        public override string AppName { get; set; }
+
+        /// <summary>
+        /// A non-string navigation argument leaves ReferenceNumber null.
+        /// </summary>
+        public override Task InitializeAsync(object navigationData)
+        {
+            var incomingReferenceNumber = navigationData as string;
+            ReferenceNumber = incomingReferenceNumber;
+
+            return base.InitializeAsync(navigationData);
+        }
+
+        public string PageUrl => Constants.AppMobileConstants.DeliveryDetail;
+
+        /// <summary>
+        /// Expects the lowercase action names the details page sends; an unknown name fetches the
+        /// details and then does nothing.
+        /// </summary>
+        public async Task Navigate(string valuetype)
+        {
+            // The details are fetched again on every action, so each tap reflects the current data
+            // rather than a cached copy.
+            var dDetails = await RetrieveDeliveryDetail(ReferenceNumber);
+            switch (valuetype)
+            {
+                case "call_from":
+                    {
+                        await DialPhoneAsync(dDetails.FromMobileNumber);
+                        break;
+                    }
+                case "navigate_from":
+                    {
+                        await GotoMap(dDetails.FromAddresss, dDetails.FromLat, dDetails.FromLong);
+                        break;
+                    }
+                case "text_from":
+                    {
+                        await SendMessageAsync(dDetails.FromMobileNumber);
+                        break;
+                    }
+                case "call_to":
+                    {
+                        await DialPhoneAsync(dDetails.ToMobileNumber);
+                        break;
+                    }
+                case "navigate_to":
+                    {
+                        // Not awaited, so any failure from the map call is not observed here,
+                        // unlike the navigate_from branch.
+                        GotoMap(dDetails.ToAddress, dDetails.ToLat, dDetails.ToLong);
+                        break;
+                    }
+                case "text_to":
+                    {
+                        await SendMessageAsync(dDetails.ToMobileNumber);
+                        break;
+                    }
+                default:
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using GenericMobileSample.Helpers;
+using GenericMobileSample.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GenericMobileSample.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeliveryListView : ContentPage
+    {
+        public DeliveryListView()
+        {
+            InitializeComponent();
+
+            wbView.Navigated += WbView_Navigated;
+        }
+
+        private void WbView_Navigated(object sender, WebNavigatedEventArgs e)
+        {
+            // Runs off the UI thread, so the Source and RegisterAction calls on wbView happen from
+            // a background thread.
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                switch (e.Result)
+                {
+                    case WebNavigationResult.Success:
+                        var viewModel = BindingContext as DeliveryListViewModel;
+                        var ProfileId = PreferenceExt.ProfileDetail().ProfileId;
+                        // Passes the profile id and a fixed 0 to the page's SetPropertyNames
+                        // function; EvaluateJavascript is filled from the web view through the
+                        // OneWayToSource binding, so it is only usable once the view has set it.
+                        await viewModel.EvaluateJavascript(string.Format("SetPropertyNames('{0}','{1}')", ProfileId, 0));
+                        wbView.RegisterAction(this.Redirect);
+                        break;
+                    // Every non-success outcome replaces the page with a static connection-problem
+                    // notice.
+                    case WebNavigationResult.Failure:
+                    case WebNavigationResult.Cancel:
+                    case WebNavigationResult.Timeout:
+                        var ht = new HtmlWebViewSource();
+                        ht.Html = @"<html><body>
+                          <h3>Connection Problem</h3>
+                          <p>Please contact our support</p>
+                          </body></html>";
+                        wbView.Source = ht;
+                        break;
+                }
+            });
+        }
+        private void Redirect(string id)
+        {
+            // The action is raised by page script, so navigation is marshalled back onto the main
+            // thread.
+            Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(async () => {
+                await (this.BindingContext as DeliveryListViewModel).ShowPage(id);
+            });
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using GenericMobileSample.Helpers;
+using GenericMobileSample.ViewModels;
+using GMobileLibrary.XamarinForms.Controls;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GenericMobileSample.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class HomeView : ContentPage
+	{
+		public HomeView ()
+		{
+			InitializeComponent ();
+
+            wbView.Navigated += WbView_Navigated;
+            wbView2.Navigated += WbView_Navigated;
+        }
+
+        private void WbView_Navigated(object sender, WebNavigatedEventArgs e)
+        {
+            // The handler body runs on a thread-pool task, so the Source assignment and
+            // RegisterAction run off the main thread.
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                var wbw = sender as HybridWebView;
+                switch (e.Result)
+                {
+                    case WebNavigationResult.Success:
+                        var ctx = BindingContext as HomeViewModel;
+                        long memberId = PreferenceExt.ProfileDetail().ProfileId;
+                        // Both web views bind EvaluateJavascript OneWayToSource to the same view
+                        // model property, so this call targets whichever view set it last, not
+                        // necessarily the sender.
+                        await ctx.EvaluateJavascript($"SetPropertyNames('{memberId}')").ConfigureAwait(true);
+                        // Register Xamarin Forms function callable from js.
+                        wbw.RegisterAction(data => Redirect(data));
+                        break;
+                    case WebNavigationResult.Failure:
+                    case WebNavigationResult.Timeout:
+                    case WebNavigationResult.Cancel:
+                        // Load error html
+                        wbw.Source = new HtmlWebViewSource
+                        {
+                            Html = @"<html><body>
+                      <h3>Connection Problem</h3>
+                      <p>Please contact our support</p>
+                      </body></html>"
+                        };
+                        break;
+                }
+            });
+        }
+
+        private void Redirect(string id)
+        {
+            var ctx = BindingContext as HomeViewModel;
+
+            // "UpdateBalance" is reserved; any other string from the page is passed on as a form
+            // id.
+            if (id == "UpdateBalance")
+            {
+                // The view model call is marshalled back to the main thread, since the callback
+                // may arrive on another thread.
+                MainThread.BeginInvokeOnMainThread(async () => {
+                    await ctx.UpdateBalance();
+                });
+            }
+            else
+            {
+                MainThread.BeginInvokeOnMainThread(async () => {
+                    await ctx.ShowForm(id);
+                });               
+            }
+        }
+    }
+}
