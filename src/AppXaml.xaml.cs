@@ -13,7 +13,6 @@ using GMobileLibrary.XamarinForms.Helpers;
 using Generic.Common.RequestResponse.Models;
 using Generic.Common.Constants;
 using Acr.UserDialogs;
-using Generic.Common.Models.Extentsions;
 
 
 namespace GenericMobileSample

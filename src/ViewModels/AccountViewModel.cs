@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using Generic.Common.Constants;
-using Generic.Common.Enums;
 using Generic.Common.RequestResponse.Requests;
 using GenericMobileSample.Helpers;
 using GMobileLibrary.XamarinForms.Bases;
@@ -8,7 +7,6 @@ using GMobileLibrary.XamarinForms.Enums;
 using GMobileLibrary.XamarinForms.Helpers;
 using GMobileLibrary.XamarinForms.Validators;
 using GMobileLibrary.XamarinForms.Validators.Rules;
-using Syncfusion.XForms.EditControls;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,6 +1,4 @@
-using GMobileLibrary.Forms.Extensions;
 using GMobileLibrary.XamarinForms.Bases;
-using GMobileLibrary.XamarinForms.Extensions;
 using Newtonsoft.Json;
 using System;
 using System.Net.WebSockets;

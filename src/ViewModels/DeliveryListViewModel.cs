@@ -1,5 +1,4 @@
 using GMobileLibrary.XamarinForms.Bases;
-using GMobileLibrary.XamarinForms.Extensions;
 using System;
 using System.Threading.Tasks;
 

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Generic.Common.RequestResponse.Responses;
 using GenericMobileSample.Constants;
 using GenericMobileSample.Helpers;
-using GenericMobileSample.UserControls.Popup;
 using GMobileLibrary.XamarinForms.Bases;
 using GMobileLibrary.XamarinForms.Enums;
 using Xamarin.Forms;

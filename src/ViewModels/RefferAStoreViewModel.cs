@@ -1,5 +1,4 @@
 using GenericMobileSample.Constants;
-using GenericMobileSample.UserControls.Generics;
 using GMobileLibrary.XamarinForms.Bases;
 
 namespace GenericMobileSample.ViewModels

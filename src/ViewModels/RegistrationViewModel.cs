@@ -503,7 +503,7 @@ namespace GenericMobileSample.ViewModels
                 MobileNumber = MobileNo.Value,
                 Email = Email.Value,
                 Password = Password.Value,
-                License = License.Value,
+                LicenseNumber = License.Value,
                 VehicleType = VehicleType.Value,
                 PlateNumber = PlateNumber.Value,
                 SelfieImage = SelfieImage,

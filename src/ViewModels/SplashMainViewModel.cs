@@ -1,8 +1,6 @@
 using Generic.Common.Constants;
-using GMobileLibrary.XamarinForms;
 using GMobileLibrary.XamarinForms.Bases;
 using GMobileLibrary.XamarinForms.Enums;
-using GMobileLibrary.XamarinForms.Extensions;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -1,3 +1,4 @@
+using GenericMobileSample.Helpers;
 using GenericMobileSample.ViewModels;
 using GMobileLibrary.XamarinForms.Bases;
 using System;
