@@ -317,6 +317,7 @@ namespace GenericMobileSample.ViewModels
             set
             {
                 _selectedItem = value;
+                AreaId.Value = (value as AreaModel)?.AreaId.ToString();
                 RaisePropertyChanged(() => SelectedItem);
             }
         }
