@@ -94,7 +94,8 @@ namespace GenericMobileSample
                 var User = Helpers.PreferenceExt.ProfileDetail();
                 var LastPage = Helpers.PreferenceExt.LastActivePage();
                 // The main tabs open only when a stored profile id is above zero and the last
-                // saved page is exactly "TabbedPage". Any other case goes to login.
+                // saved page is exactly "TabbedPage". Any other case opens the splash, whose Skip
+                // leads to login.
                 if (User.ProfileId > 0 && LastPage == "TabbedPage")
                 {
 
@@ -103,7 +104,7 @@ namespace GenericMobileSample
 
                 else
                 {
-                    return navigationService.InitializeAsync(typeof(Views.LoginView));
+                    return navigationService.InitializeAsync(typeof(Views.SplashMainView));
                 }
             }
             else

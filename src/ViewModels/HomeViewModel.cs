@@ -1,11 +1,13 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Generic.Common.RequestResponse.Requests;
 using Generic.Common.RequestResponse.Responses;
 using GenericMobileSample.Constants;
 using GenericMobileSample.Helpers;
 using GenericMobileSample.Models;
 using GMobileLibrary.XamarinForms.Bases;
+using GMobileLibrary.XamarinForms.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -52,6 +54,12 @@ namespace GenericMobileSample.ViewModels
             await InitData();
         }
         public override string AppName { get; set; }
+        public ICommand ChangePhotoCommand => new Command(async () =>
+        {
+            var photo = await CameraHelper.TakePPhotoAsync(256, true);
+            // A cancelled pick gives no image and keeps the current picture.
+            if (photo.Base64Image != null) ProfilePicture = photo.ImageSource;
+        });
         public ImageSource ProfilePicture
         {
             // With no picture set, the bundled "usericon" image is shown.
@@ -147,6 +155,9 @@ namespace GenericMobileSample.ViewModels
                         PageUrl = AppMobileConstants.NewDeliveryRequest
                     };
                     await NavigationService.NavigateToAsync<GenericViewModel>(t);
+                    break;
+                case "live_booking":
+                    await NavigationService.NavigateToAsync<LiveBookingViewModel>();
                     break;
             }
         }

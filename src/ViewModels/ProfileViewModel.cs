@@ -6,6 +6,7 @@ using GenericMobileSample.Constants;
 using GenericMobileSample.Helpers;
 using GMobileLibrary.XamarinForms.Bases;
 using GMobileLibrary.XamarinForms.Enums;
+using GMobileLibrary.XamarinForms.Helpers;
 using Xamarin.Forms;
 
 namespace GenericMobileSample.ViewModels
@@ -50,6 +51,12 @@ namespace GenericMobileSample.ViewModels
         {
             await NavigationService.NavigateToAsync<ChangePasswordViewModel>();
         }
+        public ICommand ChangePhotoCommand => new Command(async () =>
+        {
+            var photo = await CameraHelper.TakePPhotoAsync(256, true);
+            // A cancelled pick gives no image and keeps the current picture.
+            if (photo.Base64Image != null) ProfilePicture = photo.ImageSource;
+        });
         public ImageSource ProfilePicture
         {
             // With no picture set, the bundled "usericon" image is shown.
