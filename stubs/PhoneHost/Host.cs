@@ -42,7 +42,7 @@ namespace PhoneHost
             loop = new MainLoop(Refresh);
             Device.PlatformServices = new PlatformServices(loop);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(renderers, Page.ActionSheetSignalName, (page, arguments) => sheet = arguments);
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(loop, Page.ActionSheetSignalName, (page, arguments) => sheet = arguments);
             DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
         }
 
