@@ -39,7 +39,8 @@ namespace HaulageServer
                 builder.WebHost.UseUrls("http://127.0.0.1:5080");
             }
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
-            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")), new JsonSerializerOptions(JsonSerializerDefaults.Web));
+            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")),
+                new JsonSerializerOptions(JsonSerializerDefaults.Web) { ReadCommentHandling = JsonCommentHandling.Skip });
             var store = new Store(seed, builder.Configuration["LatestVersion"] ?? "1.0.0");
             builder.Services.AddSingleton(store);
             builder.Services.AddSignalR();
