@@ -49,7 +49,7 @@ namespace PhoneHost
             Load(view.Uri);
         }
 
-        public IEnumerable<string> Offers => html == null ? new string[0] : action.Matches(html).Select(m => m.Groups[1].Value).Distinct();
+        private IEnumerable<string> Offers => html == null ? new string[0] : action.Matches(html).Select(m => m.Groups[1].Value).Distinct();
 
         public override string ToString()
         {

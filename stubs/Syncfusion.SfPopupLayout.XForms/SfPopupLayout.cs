@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace Syncfusion.XForms.PopupLayout
 {
-    public class PopupView : BindableObject
+    public class PopupView
     {
         public DataTemplate ContentTemplate { get; set; }
     }

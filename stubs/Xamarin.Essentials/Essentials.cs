@@ -160,7 +160,6 @@ namespace Xamarin.Essentials
         }
 
         public string FullPath { get; }
-        public string FileName => Path.GetFileName(FullPath);
         public string ContentType => Path.GetExtension(FullPath).ToLowerInvariant() == ".png" ? "image/png" : "image/jpeg";
 
         public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
