@@ -1,4 +1,5 @@
 using GMobileLibrary.XamarinForms.Services.Contracts;
+using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
@@ -41,9 +42,17 @@ namespace GenericMobileSample
         {
             // Blocks the calling thread until the version request finishes. The work runs on the
             // thread pool, so the inner await does not need to resume on the caller's thread.
+            // A failed request gives null: the version is unknown.
             return Task.Run(async () =>
             {
-                return await GetLatetVersion();
+                try
+                {
+                    return await GetLatetVersion();
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
             }).Result;
         }
 
@@ -86,8 +95,8 @@ namespace GenericMobileSample
                 var currentVersion = VersionTracking.CurrentVersion;
              // This is an exact inequality, not an ordering check, so any server value that
              // differs from the installed version opens the update page, whether it is older or
-             // newer.
-             if(check.RiderApp != currentVersion)
+             // newer. An unknown version opens no update page.
+             if(check != null && check.RiderApp != currentVersion)
                 {
                     return navigationService.InitializeAsync(typeof(Views.UpdatePageView));
                 }

@@ -69,9 +69,7 @@ namespace GenericMobileSample.ViewModels
                     }
                 case "navigate_to":
                     {
-                        // Not awaited, so any failure from the map call is not observed here,
-                        // unlike the navigate_from branch.
-                        GotoMap(dDetails.ToAddress, dDetails.ToLat, dDetails.ToLong);
+                        await GotoMap(dDetails.ToAddress, dDetails.ToLat, dDetails.ToLong);
                         break;
                     }
                 case "text_to":

@@ -124,6 +124,7 @@ namespace GenericMobileSample.ViewModels
             catch (Exception e)
             {
                 IsBusy = false;
+                DialogService.ShowToast(e.Message, CustomColors.ErrorColor);
             }
             IsBusy = false;
         }

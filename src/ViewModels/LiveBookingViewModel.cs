@@ -50,6 +50,8 @@ namespace GenericMobileSample.ViewModels
 
         public async void Connect()
         {
+            // The watcher reconnects only while Continue is set; Disconnect clears it.
+            Continue = true;
             // The continuation runs whether or not the start failed. The handler is only attached
             // once a connection id exists.
             await hubConnection_.StartAsync().ContinueWith(task =>
@@ -60,8 +62,8 @@ namespace GenericMobileSample.ViewModels
                 }
                 if (hubConnection_.ConnectionId != null)
                 {
-                    // Each successful Connect attaches another handler, so after several
-                    // reconnects one message may add several rows.
+                    // The handler of an earlier Connect is removed, so one message adds one row.
+                    hubConnection_.Remove("ReceiveMessage");
                     hubConnection_.On<string, string>("ReceiveMessage", (user, message) =>
                     {
                         // Rows are added on the main thread because the collection is bound to the
@@ -100,8 +102,8 @@ namespace GenericMobileSample.ViewModels
                 {
                     // Connect is only retried when the hub is in none of the connected,
                     // reconnecting or connecting states, so a start already under way is not
-                    // doubled.
-                    if (hubConnection_.State != HubConnectionState.Connected
+                    // doubled, and not after Disconnect.
+                    if (Continue && hubConnection_.State != HubConnectionState.Connected
                         && hubConnection_.State != HubConnectionState.Reconnecting
                         && hubConnection_.State != HubConnectionState.Connecting)
                     {

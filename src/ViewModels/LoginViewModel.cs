@@ -140,7 +140,7 @@ namespace GenericMobileSample.ViewModels
             catch (Exception e)
             {
                 IsBusy = false;
-
+                DialogService.ShowToast(e.Message, CustomColors.ErrorColor);
             }
             IsBusy = false;
         }

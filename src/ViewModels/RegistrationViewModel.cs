@@ -410,7 +410,7 @@ namespace GenericMobileSample.ViewModels
                 if (errCounter != 0)
                 {
                     HasError = true;
-                    // This exit leaves IsBusy true.
+                    IsBusy = false;
                     return;
                 }
                 await RegisterProfileAsync();
@@ -534,13 +534,21 @@ namespace GenericMobileSample.ViewModels
 
         }
         /// <summary>
-        /// Posts the registration and stores the request as a local draft. It then hands the same
-        /// data to the verification screen.
+        /// Posts the registration and, once the server takes it, stores the request without its
+        /// password as a local draft. It then hands the same data to the verification screen. A
+        /// refusal shows the server's message as a toast.
         /// </summary>
         public async Task RegisterProfileAsync()
         {
             var response = await base.PostData(RegistrationRequest_.GetSerialize());
-            PreferenceExt.RegistrationDetail(RegistrationRequest_);
+            if (!response.IsSuccess)
+            {
+                DialogService.ShowToast(response.ErrorMessage, CustomColors.ErrorColor);
+                return;
+            }
+            var draft = RegistrationRequest_;
+            draft.Password = null;
+            PreferenceExt.RegistrationDetail(draft);
             await NavigationService.NavigateToAsync<VerificationPageViewModel>(RegistrationRequest_);
         }
 
@@ -609,7 +617,7 @@ namespace GenericMobileSample.ViewModels
         /// <summary>
         /// Restores a saved draft into the fields when PreferenceExt.IsSuccess() is false, then
         /// loads areas. ConfirmPassword is filled from the stored password so the match check
-        /// passes.
+        /// passes; a draft the app saves holds none, so both stay empty.
         /// </summary>
         private void InitializeValues()
         { 

@@ -17,9 +17,8 @@ namespace GenericMobileSample.Views
 
         private void WbView_Navigated(object sender, WebNavigatedEventArgs e)
         {
-            // Runs off the UI thread, so the Source and RegisterAction calls on wbView happen from
-            // a background thread.
-            System.Threading.Tasks.Task.Run(async () =>
+            // Runs on the UI thread, as the Source assignment on wbView needs.
+            Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(async () =>
             {
                 switch (e.Result)
                 {

@@ -20,9 +20,8 @@ namespace GenericMobileSample.Views {
         
         private void WbView_Navigated(object sender, WebNavigatedEventArgs e)
         {
-            // The handler body runs on a thread-pool thread, so the work below is not on the UI
-            // thread.
-            Task.Run(async () =>
+            // The handler body runs on the UI thread, as the web view it touches needs.
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
                 switch (e.Result)
                 {

@@ -20,9 +20,9 @@ namespace GenericMobileSample.Views
         private void WbView_Navigated(object sender, WebNavigatedEventArgs e)
         {
             // Navigated fires for every load, including the fallback notice page, so the Failure
-            // path can trigger another navigation; the work runs on a pool thread and touches view
-            // state from there.
-            System.Threading.Tasks.Task.Run(async () =>
+            // path can trigger another navigation; the work runs on the main thread, as the view
+            // state it touches needs.
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
                 switch (e.Result)
                 {

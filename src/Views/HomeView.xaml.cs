@@ -21,9 +21,8 @@ namespace GenericMobileSample.Views
 
         private void WbView_Navigated(object sender, WebNavigatedEventArgs e)
         {
-            // The handler body runs on a thread-pool task, so the Source assignment and
-            // RegisterAction run off the main thread.
-            System.Threading.Tasks.Task.Run(async () =>
+            // The handler body runs on the main thread, as the Source assignment needs.
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
                 var wbw = sender as HybridWebView;
                 switch (e.Result)
@@ -32,9 +31,8 @@ namespace GenericMobileSample.Views
                         var ctx = BindingContext as HomeViewModel;
                         long memberId = PreferenceExt.ProfileDetail().ProfileId;
                         // Both web views bind EvaluateJavascript OneWayToSource to the same view
-                        // model property, so this call targets whichever view set it last, not
-                        // necessarily the sender.
-                        await ctx.EvaluateJavascript($"SetPropertyNames('{memberId}')").ConfigureAwait(true);
+                        // model property, so the script runs through the sender's own.
+                        await wbw.EvaluateJavascript($"SetPropertyNames('{memberId}')").ConfigureAwait(true);
                         // Register Xamarin Forms function callable from js.
                         wbw.RegisterAction(data => Redirect(data));
                         break;

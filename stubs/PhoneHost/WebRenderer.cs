@@ -1,7 +1,8 @@
 // Part of the phone-platform stand-in (see Host.cs): the renderer of HybridWebView. It loads the
 // page over HTTP (the system proxy applies), tells the view how the load went, fills its
-// EvaluateJavascript and keeps each script given to it. No script runs: the screen lists the
-// invokeCSharpAction('...') calls that the page offers, and `web NAME ACTION` makes one.
+// EvaluateJavascript and keeps each script given to it. As on a phone, changing the view's page
+// off the main thread fails. No script runs: the screen lists the invokeCSharpAction('...') calls
+// that the page offers, and `web NAME ACTION` makes one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +37,11 @@ namespace PhoneHost
             };
             view.PropertyChanged += (sender, e) =>
             {
+                if ((e.PropertyName == HybridWebView.UriProperty.PropertyName || e.PropertyName == WebView.SourceProperty.PropertyName)
+                    && System.Threading.Thread.CurrentThread != loop.Thread)
+                {
+                    throw new InvalidOperationException("A web view was changed off the main thread.");
+                }
                 if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
                 {
                     loop.Enqueue(() => Load(view.Uri));

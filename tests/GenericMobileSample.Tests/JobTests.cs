@@ -2,8 +2,10 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
+using Generic.Common.RequestResponse.Requests;
 using GenericMobileSample.Helpers;
 using HaulageServer;
+using Xamarin.Forms;
 using Xunit;
 
 namespace GenericMobileSample.Tests
@@ -100,9 +102,20 @@ namespace GenericMobileSample.Tests
             app.Do("type txtLicense L-123");
             app.Do("type txtVehicleType Motorcycle");
             app.Do("type txtPlateNumber ABC 123");
+            // Another rider signs up with the same email meanwhile.
+            app.Store.Post(new RegistrationRequest { Email = "job5@haulage.example", AreaId = 1 }.GetSerialize());
+            app.Store.Verify(app.LastCodeFor("job5@haulage.example"), "job5@haulage.example");
+            var refused = app.Do("tap Register");
+            Assert.Contains("toast: This email address is already registered.", refused);
+            Assert.Contains("--- RegistrationView ---", refused);
+            Assert.Null(PreferenceExt.RegistrationDetail().Email);
+            app.Do("tap Back");
+            app.Do("type txtEmail job5b@haulage.example");
+            app.Do("tap Next");
             Assert.Contains("--- VerificationPageView ---", app.Do("tap Register"));
             Assert.Equal("L-123", PreferenceExt.RegistrationDetail().LicenseNumber);
-            Assert.Matches("^your sign-up code is [A-Z0-9]{4}$", app.Store.Outbox.Last(mail => mail.To == "job5@haulage.example").Text);
+            Assert.Null(PreferenceExt.RegistrationDetail().Password);
+            Assert.Matches("^your sign-up code is [A-Z0-9]{4}$", app.Store.Outbox.Last(mail => mail.To == "job5b@haulage.example").Text);
         }
 
         [Fact]
@@ -135,7 +148,9 @@ namespace GenericMobileSample.Tests
         [Fact]
         public void Job07_EachTabsPageGetsTheProfileId()
         {
-            Assert.Contains("scripts: SetPropertyNames('101') SetPropertyNames('101')", app.SignIn());
+            var home = app.SignIn();
+            Assert.Contains("offers: reffer_a_store, delivery_list, change_password, food_drinks, bagsak_presyo, rider_merchant, new_delivery, live_booking\n  scripts: SetPropertyNames('101')\n", home);
+            Assert.Contains("offers: UpdateBalance\n  scripts: SetPropertyNames('101')\n", home);
             foreach (var tab in new[] { "Booking", "Profile", "Info" })
             {
                 Assert.Contains("scripts: SetPropertyNames('101')", app.Do("tab " + tab));
@@ -245,16 +260,32 @@ namespace GenericMobileSample.Tests
             (await new HttpClient().PostAsJsonAsync("http://app.haulage.example/api/RequestDelivery", request)).EnsureSuccessStatusCode();
             Assert.Contains("  row: NEW! | Sample Sender", app.DoUntil("show", "row:"));
             Assert.DoesNotContain("row:", app.Do("pull listView"));
+
+            var live = ((NavigationPage)((TabbedPage)Application.Current.MainPage).CurrentPage).CurrentPage.BindingContext;
+            app.OnMainThread(((ViewModels.LiveBookingViewModel)live).Disconnect);
+            Assert.DoesNotContain("Reconnecting", app.Do("wait 5"));
         }
 
         [Fact]
         public void Job13_APageThatCannotLoadShowsConnectionProblem()
         {
+            const string problem = "web wbView: (html) \"Connection Problem\" loaded";
             app.SignIn();
+            app.Do("web wbView2 rider_merchant");
             app.StopServer();
             try
             {
-                Assert.Contains("web wbView: (html) \"Connection Problem\" loaded", app.Do("tab Profile"));
+                Assert.Contains(problem, app.Do("web wbView D-1001"));
+                app.Do("back");
+                app.Do("back");
+                Assert.Contains(problem, app.Do("web wbView2 rider_merchant"));
+                app.Do("back");
+                app.Do("tab Booking");
+                Assert.Contains(problem, app.Do("tap list_deliver"));
+                Assert.Contains(problem, app.Do("tab Profile"));
+                var home = app.Start(fresh: false);
+                Assert.Contains(problem, home);
+                Assert.Contains("web wbView2: (html) \"Connection Problem\" loaded", home);
             }
             finally
             {
