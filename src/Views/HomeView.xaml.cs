@@ -28,7 +28,6 @@ namespace GenericMobileSample.Views
                 switch (e.Result)
                 {
                     case WebNavigationResult.Success:
-                        var ctx = BindingContext as HomeViewModel;
                         long memberId = PreferenceExt.ProfileDetail().ProfileId;
                         // Both web views bind EvaluateJavascript OneWayToSource to the same view
                         // model property, so the script runs through the sender's own.
