@@ -28,7 +28,7 @@ namespace GenericMobileSample
         #endregion
 
         #region Idriver
-        public async Task<VersionControlModel> GetLatetVersion()
+        public async Task<VersionControlModel> GetLatestVersion()
         {
 
             return await Task.FromResult(await GenericRepository.GetAsync<VersionControlModel>(ApiConstants.GetVersion));
@@ -47,7 +47,7 @@ namespace GenericMobileSample
             {
                 try
                 {
-                    return await GetLatetVersion();
+                    return await GetLatestVersion();
                 }
                 catch (Exception)
                 {
@@ -100,12 +100,12 @@ namespace GenericMobileSample
                 {
                     return navigationService.InitializeAsync(typeof(Views.UpdatePageView));
                 }
-                var User = Helpers.PreferenceExt.ProfileDetail();
-                var LastPage = Helpers.PreferenceExt.LastActivePage();
+                var user = Helpers.PreferenceExt.ProfileDetail();
+                var lastPage = Helpers.PreferenceExt.LastActivePage();
                 // The main tabs open only when a stored profile id is above zero and the last
                 // saved page is exactly "TabbedPage". Any other case opens the splash, whose Skip
                 // leads to login.
-                if (User.ProfileId > 0 && LastPage == "TabbedPage")
+                if (user.ProfileId > 0 && lastPage == "TabbedPage")
                 {
 
                     return navigationService.InitializeAsync(typeof(Views.TabbedPageView));

@@ -75,10 +75,10 @@ namespace GenericMobileSample.Helpers
             bool retValue = false;
             var cameraStatus = await Permissions.RequestAsync<Permissions.Camera>();
             var photosStatus = await Permissions.RequestAsync<Permissions.Photos>();
-            var photos = await Permissions.RequestAsync<Permissions.Media>();
+            var mediaStatus = await Permissions.RequestAsync<Permissions.Media>();
             // True only when all three are granted; a denied or limited status for any one gives
             // false.
-            if (cameraStatus == PermissionStatus.Granted && photosStatus == PermissionStatus.Granted && photos == PermissionStatus.Granted)
+            if (cameraStatus == PermissionStatus.Granted && photosStatus == PermissionStatus.Granted && mediaStatus == PermissionStatus.Granted)
             {
                 retValue = true;
             }

@@ -44,37 +44,37 @@ namespace GenericMobileSample.ViewModels
         {
             // The details are fetched again on every action, so each tap reflects the current data
             // rather than a cached copy.
-            var dDetails = await RetrieveDeliveryDetail(ReferenceNumber);
+            var details = await RetrieveDeliveryDetail(ReferenceNumber);
             switch (valuetype)
             {
                 case "call_from":
                     {
-                        await DialPhoneAsync(dDetails.FromMobileNumber);
+                        await DialPhoneAsync(details.FromMobileNumber);
                         break;
                     }
                 case "navigate_from":
                     {
-                        await GotoMap(dDetails.FromAddresss, dDetails.FromLat, dDetails.FromLong);
+                        await GotoMap(details.FromAddresss, details.FromLat, details.FromLong);
                         break;
                     }
                 case "text_from":
                     {
-                        await SendMessageAsync(dDetails.FromMobileNumber);
+                        await SendMessageAsync(details.FromMobileNumber);
                         break;
                     }
                 case "call_to":
                     {
-                        await DialPhoneAsync(dDetails.ToMobileNumber);
+                        await DialPhoneAsync(details.ToMobileNumber);
                         break;
                     }
                 case "navigate_to":
                     {
-                        await GotoMap(dDetails.ToAddress, dDetails.ToLat, dDetails.ToLong);
+                        await GotoMap(details.ToAddress, details.ToLat, details.ToLong);
                         break;
                     }
                 case "text_to":
                     {
-                        await SendMessageAsync(dDetails.ToMobileNumber);
+                        await SendMessageAsync(details.ToMobileNumber);
                         break;
                     }
                 default:

@@ -141,20 +141,20 @@ namespace GenericMobileSample.ViewModels
                     await NavigationService.NavigateToAsync<StorePageViewModel>(valueid);
                     break;
                 case "rider_merchant":
-                    var t1 = new GenericFormDetail
+                    var riderMerchant = new GenericFormDetail
                     {
                         HeaderTitle = "My Merchant",
                         PageUrl = AppMobileConstants.RiderMerchant
                     };
-                    await NavigationService.NavigateToAsync<GenericViewModel>(t1);
+                    await NavigationService.NavigateToAsync<GenericViewModel>(riderMerchant);
                     break;
                 case "new_delivery":
-                    var t = new GenericFormDetail
+                    var newDelivery = new GenericFormDetail
                     {
                         HeaderTitle = "Request Delivery",
                         PageUrl = AppMobileConstants.NewDeliveryRequest
                     };
-                    await NavigationService.NavigateToAsync<GenericViewModel>(t);
+                    await NavigationService.NavigateToAsync<GenericViewModel>(newDelivery);
                     break;
                 case "live_booking":
                     await NavigationService.NavigateToAsync<LiveBookingViewModel>();

@@ -63,9 +63,9 @@ namespace GenericMobileSample.ViewModels
         #region methods
         public override bool AreFieldsValid()
         {
-            var v1 = this.Email.Validate();
-            var v2 = this.Password.Validate();
-            return v1 && v2;
+            var isEmailValid = this.Email.Validate();
+            var isPasswordValid = this.Password.Validate();
+            return isEmailValid && isPasswordValid;
         }
         /// <summary>
         /// Both objects must exist before rules are added to them or validation runs.

@@ -680,12 +680,12 @@ namespace GenericMobileSample.ViewModels
         /// </summary>
         private ImageSource ConvertBase64ToImageSource(string base64Image)
         {
-            var base64 = base64Image.Split(",");
-            var Base64Stream = Convert.FromBase64String(base64[1]);
+            var parts = base64Image.Split(",");
+            var imageBytes = Convert.FromBase64String(parts[1]);
             // The decoded bytes are captured once, and each stream request gets its own new
             // MemoryStream over them.
             return ImageSource.FromStream(
-                () => new MemoryStream(Base64Stream));
+                () => new MemoryStream(imageBytes));
         }
         #endregion
     }

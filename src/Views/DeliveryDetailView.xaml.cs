@@ -31,12 +31,12 @@ namespace GenericMobileSample.Views
                     break;
                 case WebNavigationResult.Success:
                     var vm = BindingContext as DeliveryDetailViewModel;
-                    var JobId = PreferenceExt.ProfileDetail().ProfileId;
+                    var profileId = PreferenceExt.ProfileDetail().ProfileId;
                     // Backslashes are doubled before quotes are escaped, so the value cannot end
                     // the single-quoted script string early; reversing the order would double the
                     // backslash added before each quote. Example: a'b becomes a\'b.
                     var referenceNumber = vm.ReferenceNumber?.Replace("\\", "\\\\").Replace("'", "\\'");
-                    await vm.EvaluateJavascript($"SetPropertyNames('{ JobId }','{ referenceNumber }')");
+                    await vm.EvaluateJavascript($"SetPropertyNames('{ profileId }','{ referenceNumber }')");
                     // The action is registered on every successful load, including reloads.
                     wbView.RegisterAction(Redirect);
                     break;

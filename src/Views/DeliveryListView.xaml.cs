@@ -24,11 +24,11 @@ namespace GenericMobileSample.Views
                 {
                     case WebNavigationResult.Success:
                         var viewModel = BindingContext as DeliveryListViewModel;
-                        var ProfileId = PreferenceExt.ProfileDetail().ProfileId;
+                        var profileId = PreferenceExt.ProfileDetail().ProfileId;
                         // Passes the profile id and a fixed 0 to the page's SetPropertyNames
                         // function; EvaluateJavascript is filled from the web view through the
                         // OneWayToSource binding, so it is only usable once the view has set it.
-                        await viewModel.EvaluateJavascript(string.Format("SetPropertyNames('{0}','{1}')", ProfileId, 0));
+                        await viewModel.EvaluateJavascript(string.Format("SetPropertyNames('{0}','{1}')", profileId, 0));
                         wbView.RegisterAction(this.Redirect);
                         break;
                     // Every non-success outcome replaces the page with a static connection-problem
@@ -36,12 +36,12 @@ namespace GenericMobileSample.Views
                     case WebNavigationResult.Failure:
                     case WebNavigationResult.Cancel:
                     case WebNavigationResult.Timeout:
-                        var ht = new HtmlWebViewSource();
-                        ht.Html = @"<html><body>
+                        var htmlSource = new HtmlWebViewSource();
+                        htmlSource.Html = @"<html><body>
                           <h3>Connection Problem</h3>
                           <p>Please contact our support</p>
                           </body></html>";
-                        wbView.Source = ht;
+                        wbView.Source = htmlSource;
                         break;
                 }
             });

@@ -24,22 +24,22 @@ namespace GenericMobileSample.Views
             // The handler body runs on the main thread, as the Source assignment needs.
             MainThread.BeginInvokeOnMainThread(async () =>
             {
-                var wbw = sender as HybridWebView;
+                var webView = sender as HybridWebView;
                 switch (e.Result)
                 {
                     case WebNavigationResult.Success:
                         long memberId = PreferenceExt.ProfileDetail().ProfileId;
                         // Both web views bind EvaluateJavascript OneWayToSource to the same view
                         // model property, so the script runs through the sender's own.
-                        await wbw.EvaluateJavascript($"SetPropertyNames('{memberId}')").ConfigureAwait(true);
+                        await webView.EvaluateJavascript($"SetPropertyNames('{memberId}')").ConfigureAwait(true);
                         // Register Xamarin Forms function callable from js.
-                        wbw.RegisterAction(data => Redirect(data));
+                        webView.RegisterAction(data => Redirect(data));
                         break;
                     case WebNavigationResult.Failure:
                     case WebNavigationResult.Timeout:
                     case WebNavigationResult.Cancel:
                         // Load error html
-                        wbw.Source = new HtmlWebViewSource
+                        webView.Source = new HtmlWebViewSource
                         {
                             Html = @"<html><body>
                       <h3>Connection Problem</h3>

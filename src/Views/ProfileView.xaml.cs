@@ -13,8 +13,8 @@ namespace GenericMobileSample.Views
             InitializeComponent();
             // Subscribe before setting Uri so the first page load also raises Navigated.
             wbView.Navigated += WbView_Navigated;
-            var reportName = new Uri(Constants.AppMobileConstants.Profile, UriKind.RelativeOrAbsolute);
-            wbView.Uri = reportName.ToString();
+            var uri = new Uri(Constants.AppMobileConstants.Profile, UriKind.RelativeOrAbsolute);
+            wbView.Uri = uri.ToString();
         }
 
         private async void WbView_Navigated(object sender, WebNavigatedEventArgs e)

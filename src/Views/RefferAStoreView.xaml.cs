@@ -51,8 +51,8 @@ namespace GenericMobileSample.Views
             // on it.
             MainThread.BeginInvokeOnMainThread(async () =>
             {
-                var ViewModel = (BindingContext as DeliveryListViewModel);
-                await ViewModel.ShowPage(id);
+                var viewModel = BindingContext as DeliveryListViewModel;
+                await viewModel.ShowPage(id);
             });
         }
 

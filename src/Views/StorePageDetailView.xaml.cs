@@ -25,11 +25,11 @@ namespace GenericMobileSample.Views
             switch (e.Result)
             {
                 case WebNavigationResult.Success:
-                    var storencontext = BindingContext as StorePageDetailViewModel;
-                    var mdata = PreferenceExt.ProfileDetail().ProfileId;
+                    var viewModel = BindingContext as StorePageDetailViewModel;
+                    var profileId = PreferenceExt.ProfileDetail().ProfileId;
                     // Ids are inserted inside single quotes, so an id containing a quote would
                     // break the script.
-                    await storencontext.EvaluateJavascript($"SetPropertyNames('{storencontext.MerchantId}', '{mdata}','0','0')");
+                    await viewModel.EvaluateJavascript($"SetPropertyNames('{viewModel.MerchantId}', '{profileId}','0','0')");
                     // Runs after each successful navigation, so the action is registered again on
                     // every page load.
                     wbView.RegisterAction(data => Redirect(data));

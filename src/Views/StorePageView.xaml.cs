@@ -22,13 +22,13 @@ namespace GenericMobileSample.Views
             {
                 case WebNavigationResult.Success:
                     StorePageViewModel vm = this.BindingContext as StorePageViewModel;
-                    var pId =  PreferenceExt.ProfileDetail().ProfileId;
+                    var profileId = PreferenceExt.ProfileDetail().ProfileId;
                     // Backslashes are doubled before quotes are escaped so the category stays one
                     // single-quoted JavaScript string; reversing the order would double the
                     // backslash added before each quote. A null category stays null.
-                    var cat = vm.Category?.Replace("\\", "\\\\").Replace("'", "\\'");
+                    var category = vm.Category?.Replace("\\", "\\\\").Replace("'", "\\'");
 
-                    await vm.EvaluateJavascript($"SetPropertyNames('{pId}','{cat}')");
+                    await vm.EvaluateJavascript($"SetPropertyNames('{profileId}','{category}')");
                     // Runs after every successful navigation, so Redirect is registered again on
                     // each page load.
                     this.wbView.RegisterAction(Redirect);
@@ -39,12 +39,12 @@ namespace GenericMobileSample.Views
                 case WebNavigationResult.Timeout:
                     // Any failed, cancelled or timed-out load replaces the shop with an inline
                     // support notice.
-                    var s = new HtmlWebViewSource();
-                    s.Html = @"<html><body>
+                    var htmlSource = new HtmlWebViewSource();
+                    htmlSource.Html = @"<html><body>
                       <h3>Connection Problem</h3>
                       <p>Please contact our support</p>
                       </body></html>";
-                    this.wbView.Source = s;
+                    this.wbView.Source = htmlSource;
                     break;
             }
         }

@@ -16,8 +16,8 @@ namespace GenericMobileSample.Views
             // including a failed first load.
             wbView.Navigated += WbView_Navigated;
 
-            var strJavascriptUrl = GenericMobileSample.Constants.AppMobileConstants.WatchDelivery;
-            var uri = new Uri(strJavascriptUrl, UriKind.RelativeOrAbsolute);
+            var pageUrl = GenericMobileSample.Constants.AppMobileConstants.WatchDelivery;
+            var uri = new Uri(pageUrl, UriKind.RelativeOrAbsolute);
             // Setting Uri starts the load; the page's outcome arrives in WbView_Navigated.
             wbView.Uri = uri.ToString();
         }
