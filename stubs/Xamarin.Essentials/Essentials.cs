@@ -162,7 +162,8 @@ namespace Xamarin.Essentials
         public string FullPath { get; }
         public string ContentType => Path.GetExtension(FullPath).ToLowerInvariant() == ".png" ? "image/png" : "image/jpeg";
 
-        public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
+        // Read whole at once, so the picture is in hand when the call returns.
+        public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(new MemoryStream(File.ReadAllBytes(FullPath)));
     }
 
     public static class MediaPicker
