@@ -31,7 +31,7 @@ namespace GenericMobileSample
         public async Task<VersionControlModel> GetLatestVersion()
         {
 
-            return await Task.FromResult(await GenericRepository.GetAsync<VersionControlModel>(ApiConstants.GetVersion));
+            return await GenericRepository.GetAsync<VersionControlModel>(ApiConstants.GetVersion);
         }
 
         #endregion
@@ -87,7 +87,6 @@ namespace GenericMobileSample
             // Only NetworkAccess.Internet counts as online. Constrained, local-only or unknown
             // access all lead to the offline screen.
             var network = Connectivity.NetworkAccess;
-            var profiles = Connectivity.ConnectionProfiles;
             if (network == NetworkAccess.Internet)
             {
            

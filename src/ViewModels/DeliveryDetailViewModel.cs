@@ -28,8 +28,7 @@ namespace GenericMobileSample.ViewModels
         /// </summary>
         public override Task InitializeAsync(object navigationData)
         {
-            var incomingReferenceNumber = navigationData as string;
-            ReferenceNumber = incomingReferenceNumber;
+            ReferenceNumber = navigationData as string;
 
             return base.InitializeAsync(navigationData);
         }

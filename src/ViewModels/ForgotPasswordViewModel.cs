@@ -26,8 +26,7 @@ namespace GenericMobileSample.ViewModels
         #region validation
         public override bool AreFieldsValid()
         {
-            var v1 = Email.Validate();
-            return v1;
+            return Email.Validate();
         }
         /// <summary>
         /// The email object must exist before AddValidationRules adds rules to it.

@@ -65,7 +65,6 @@ namespace GenericMobileSample.Views
                         // posted to the main thread.
                         MainThread.BeginInvokeOnMainThread(async () =>
                         {
-                            var bk = BindingContext;
                            
                            
 

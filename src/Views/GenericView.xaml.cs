@@ -28,7 +28,7 @@ namespace GenericMobileSample.Views
                 {
                     case WebNavigationResult.Success:
                         {
-                            genericViewModel = (this.BindingContext as GenericViewModel);
+                            genericViewModel = this.BindingContext as GenericViewModel;
                             long userID = PreferenceExt.ProfileDetail().ProfileId;
                             // The page script must define SetPropertyNames; the two '0' arguments
                             // are passed as fixed strings alongside the profile number.

@@ -30,8 +30,7 @@ namespace GenericMobileSample.Views
                     // The view model comes from the binding context that the locator sets when the
                     // page is created.
                     var model = BindingContext as HelpViewModel;
-                    var profile = PreferenceExt.ProfileDetail();
-                    var profileID = profile.ProfileId;
+                    var profileID = PreferenceExt.ProfileDetail().ProfileId;
                     // The page is loaded at this point, so its SetPropertyNames function can be
                     // called; the id is wrapped in single quotes to pass it as a JavaScript
                     // string.
@@ -60,7 +59,6 @@ namespace GenericMobileSample.Views
         {
             MainThread.BeginInvokeOnMainThread(async () =>
             {
-                var model = (HelpViewModel)BindingContext;
 
             });
         }
